@@ -1,5 +1,5 @@
-using Train;
-using Enums;
+using static Train;
+using static Enums;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;

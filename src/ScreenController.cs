@@ -41,7 +41,7 @@ public class ScreenController : MonoBehaviour
     {
         switch (currentScreen)
         {
-            case Enums.ScreenState.MainMenu:{
+            case Enums.ScreenState.GameScreen:{
 
                
                 // A missing "tutor1" key reads as 0, so the tutorial is shown on first run and on

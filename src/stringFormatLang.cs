@@ -1,0 +1,4 @@
+public enum stringFormatLang
+{
+    Russian, English
+}
