@@ -13,8 +13,7 @@ public class Share : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the text through an ACTION_SEND chooser; the type is declared as image even though
-    /// only text is attached.
+    /// Sends the text through an ACTION_SEND chooser, declared as plain text.
     /// </summary>
     IEnumerator ShareAndroidText(string text)    // "text" is a string with the text you want to share
     {
@@ -26,7 +25,7 @@ public class Share : MonoBehaviour
 
         // Set up the intent for sharing via other Apps.
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        intentObject.Call<AndroidJavaObject>("setType", "image/*");
+        intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         // You can add some text maybe a link etc that you want to pass to the share intent...
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), text);
         // Get the current activity so we can call the sharing dialog with startActivity()
@@ -119,11 +118,10 @@ public class Share : MonoBehaviour
 
     public void OnShareSimpleText(string text) //called from the button for simple text
     {
-        // The editor has no Android activity, so it only logs; the message there says image even
-        // for plain text.
+        // The editor has no Android activity, so it only logs.
         if (Application.isEditor)
         {
-            Debug.Log("Share with image");
+            Debug.Log("Share text");
         }
         else
         {

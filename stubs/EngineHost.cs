@@ -60,6 +60,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Advertisements.Advertisement.Reset();
             Application.persistentDataPath = dataPath;
+            System.IO.Directory.CreateDirectory(dataPath);
         }
 
         public static void RegisterScene(int index, Action build) { builders[index] = build; }
