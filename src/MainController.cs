@@ -368,7 +368,7 @@ public class MainController : MonoBehaviour {
                     if (currentPrefs.currentRoad.isPlaying)
                         currentPrefs.currentRoad.Stop();
                 }
-                else if ((speedCamera) <= currentTrain.speedSlider.value)
+                else if ((speedCamera) < currentTrain.speedSlider.value)
                 {
                     speedCamera += speedConst;
                     if (speedCamera >= allEngine[currentPrefs.currentEngine].highSpeedLimit)
@@ -751,9 +751,9 @@ public class MainController : MonoBehaviour {
             bool right = false;
             GameObject go = null;
 
-            // Scenery is spaced startConst - 10 per step. That is tighter than the station
-            // spacing, so scenery positions fall behind station positions as countObjects grows.
-            pos.z += (countObjects * (startConst - 10)) + startConst;
+            // Scenery is spaced startConst per step, as the stations are, so the steps kept empty
+            // around each station stay clear of it.
+            pos.z += (countObjects * startConst) + startConst;
             // ra is 0 to 99. The branches below split it into percentage bands, each with its own
             // prefab index range in the theme's list.
             int ra = Random.Range(0, 100);
@@ -1306,6 +1306,20 @@ public class MainController : MonoBehaviour {
             for (int i = 0; i < objStack4.Count; i++)
             {
                 objStack4[i].Reset();
+            }
+        }
+        if (objStack5.Count > 0)
+        {
+            for (int i = 0; i < objStack5.Count; i++)
+            {
+                objStack5[i].Reset();
+            }
+        }
+        if (objStack6.Count > 0)
+        {
+            for (int i = 0; i < objStack6.Count; i++)
+            {
+                objStack6[i].Reset();
             }
         }
 
