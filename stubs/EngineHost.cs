@@ -120,11 +120,7 @@ namespace UnityEngine
                 if (routines.Contains(r)) Resume(r);
             releasedKey = KeyCode.None;
 
-            foreach (Object obj in destroyQueue.ToList())
-            {
-                if (obj is GameObject go) DestroyNow(go);
-                else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
-            }
+            foreach (GameObject go in destroyQueue.OfType<GameObject>().ToList()) DestroyNow(go);
             destroyQueue.Clear();
             routines.RemoveAll(r => r.owner == null);
 
