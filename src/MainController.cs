@@ -1240,6 +1240,7 @@ public class MainController : MonoBehaviour {
     /// </summary>
     public void Reset()
     {
+        countKm = PlayerPrefs.GetInt("countkm");
         mainCam.transform.position = camStartPosition;
         if (waitPassWaitCour != null)
             StopCoroutine(waitPassWaitCour);

@@ -38,4 +38,17 @@ public class RideMendTests
         play.Do("send camera Reset");
         Assert.Empty(Play.Active("w6_thing"));
     }
+
+    [Fact]
+    public void ResetKeepsTheKmDrivenInTheSavedTotal()
+    {
+        using Play play = new Play();
+        play.Ride(1, 1);
+        play.Do("slide speed_slider 100", "wait 40");
+        int driven = PlayerPrefs.GetInt("countkm");
+        Assert.True(driven >= 1);
+        play.Do("send camera Reset", "wait 1", "send camera setTrain", "wait 0.1");
+        Assert.Equal(driven, PlayerPrefs.GetInt("countkm"));
+        Assert.Equal(driven + "\nkm", Play.Text("countkm"));
+    }
 }
