@@ -77,6 +77,8 @@ public class MainController : MonoBehaviour {
     Text MPH_text;
 
     IEnumerator waitPassWaitCour;
+    IEnumerator repeatRailsCour;
+    IEnumerator addBlockCour;
 
     List<GOStack> objStack1 = new List<GOStack>();
     List<GOStack> objStack2 = new List<GOStack>();
@@ -416,14 +418,17 @@ public class MainController : MonoBehaviour {
                 if (startRepeatAll && speedCamera > 1)
                 {
                     startRepeatAll = false;
-                    StartCoroutine(repeatRailsWait(0.1f));
-                    StartCoroutine(addBlockWait(0.1f));
+                    StartCoroutine(repeatRailsCour = repeatRailsWait(0.1f));
+                    StartCoroutine(addBlockCour = addBlockWait(0.1f));
                 }
                 else if (speedCamera <= 1)
                 {
                     startRepeatAll = true;
-                    StopCoroutine(repeatRailsWait(0.1f));
-                    StopCoroutine(addBlockWait(0.1f));
+                    // Each field holds its chain's pending step, so stopping it ends that chain.
+                    if (repeatRailsCour != null)
+                        StopCoroutine(repeatRailsCour);
+                    if (addBlockCour != null)
+                        StopCoroutine(addBlockCour);
                 }
             }
             rotateArrows();
@@ -922,7 +927,7 @@ public class MainController : MonoBehaviour {
                             right = true;
                             randomThing = Random.Range(14, 16);
                         }
-                        else if (ra < 38) // lamp
+                        else if (ra < 40) // lamp
                         {
                             right = false;
                             randomThing = Random.Range(29, 31);
@@ -1063,7 +1068,7 @@ public class MainController : MonoBehaviour {
             {
                 res = 0.8f;
             }
-            StartCoroutine(repeatRailsWait(res));
+            StartCoroutine(repeatRailsCour = repeatRailsWait(res));
         }
     }
 
@@ -1100,7 +1105,7 @@ public class MainController : MonoBehaviour {
             {
                 res = 1f;
             }
-            StartCoroutine(addBlockWait(res));
+            StartCoroutine(addBlockCour = addBlockWait(res));
         }
     }
 
@@ -1242,6 +1247,7 @@ public class MainController : MonoBehaviour {
     {
         countKm = PlayerPrefs.GetInt("countkm");
         mainCam.transform.position = camStartPosition;
+        speedCamera = 0;
         if (waitPassWaitCour != null)
             StopCoroutine(waitPassWaitCour);
         if (currentTrain != null)
@@ -1338,7 +1344,6 @@ public class MainController : MonoBehaviour {
         startGame = true;
         stationStop = false;
         stationDoors = false;
-        speedCamera = 0;
         countObjects = 0;
         countpasstrain = 0;
         countPassTrain.number = countpasstrain;

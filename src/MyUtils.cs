@@ -21,9 +21,9 @@ public static class MyUtils
     {
         if (list.Count < 1)
             return null;
-        // Returns null when no source has a clip with this name; any source with a null clip would
-        // throw here.
-        return list.FirstOrDefault(s => s.clip.name == name);
+        // Returns null when no source has a clip with this name; sources with no clip are passed
+        // over.
+        return list.FirstOrDefault(s => s.clip != null && s.clip.name == name);
     }
 
     public static AudioSource GetEmptySrc(this ICollection<AudioSource> list)

@@ -21,7 +21,7 @@ public class ShowUnityAd : MonoBehaviour
         {
             inst = this;
             DontDestroyOnLoad(gameObject);
-            Advertisement.Initialize(UnityKey);
+            Advertisement.Initialize(UnityKey, UnityTestMode);
         }
         else
         {

@@ -26,10 +26,10 @@ namespace UnityEngine.Advertisements
             nextResult = null;
         }
 
-        public static void Initialize(string gameId)
+        public static void Initialize(string gameId, bool testMode)
         {
             initialized = true;
-            Debug.Log("[Unity Ads] initialized for game " + gameId);
+            Debug.Log("[Unity Ads] initialized for game " + gameId + (testMode ? " in test mode" : ""));
         }
 
         public static bool IsReady(string placementId) => initialized && !isShowing;

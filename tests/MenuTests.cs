@@ -7,9 +7,12 @@ public class MenuTests
     public void PlayOpensTheChooseMenu()
     {
         using Play play = new Play();
+        // A source with no clip yet, as GetEmptySrc expects in the pool, is passed over by name.
+        SoundController.Instance.src.Insert(0, Play.Find("SoundController").AddComponent<AudioSource>());
         play.Do("tap play");
         Assert.Equal(1, EngineHost.scene);
         Assert.NotNull(Play.Find("world1"));
+        Assert.True(SoundController.Instance.GetSrcAtName("click").isPlaying);
     }
 
     [Theory]

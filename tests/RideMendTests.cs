@@ -39,6 +39,24 @@ public class RideMendTests
         Assert.Empty(Play.Active("w6_thing"));
     }
 
+    static float TrackEnd => Play.Active("rail").Max(r => r.transform.position.z);
+
+    [Fact]
+    public void AfterABrakeToAStopTheTrackIsLaidAtOnePaceAgain()
+    {
+        using Play play = new Play();
+        play.Ride(1, 1);
+        float start = TrackEnd;
+        play.Do("slide speed_slider 100", "wait 10");
+        float first = TrackEnd - start;
+        play.Do("press stop_button");
+        play.WaitUntil(() => Play.Speed == 0);
+        play.Do("wait 1");
+        start = TrackEnd;
+        play.Do("release stop_button", "wait 10");
+        Assert.InRange(TrackEnd - start, first / 2, first);
+    }
+
     [Fact]
     public void ResetKeepsTheKmDrivenInTheSavedTotal()
     {
