@@ -35,7 +35,7 @@ public class MainController : MonoBehaviour {
     [HideInInspector]
     public Prefs currentPrefs;
 
-    float speedConst;
+    float speedStep;
     float speedCamera;
 
     GameObject mainCam;
@@ -336,14 +336,14 @@ public class MainController : MonoBehaviour {
         {
             // Total km is the saved base plus the camera's z in thousands, with the fraction cut
             // off. For example, a base of 12 and z = 3500 gives 15.
-            int res = countKm + (int)(mainCam.transform.position.z / 1000);
-            int res2 = PlayerPrefs.GetInt("countkm");
+            int km = countKm + (int)(mainCam.transform.position.z / 1000);
+            int savedKm = PlayerPrefs.GetInt("countkm");
             // Writes to PlayerPrefs only when the whole-km value changes, not on every frame.
-            if (res2 != res)
+            if (savedKm != km)
             {
-                PlayerPrefs.SetInt("countkm", res);
+                PlayerPrefs.SetInt("countkm", km);
             }
-            countAllKm.text = "" + res + LanguageController.kmS[LanguageController.langNum];
+            countAllKm.text = "" + km + LanguageController.kmS[LanguageController.langNum];
 
             if (trainState == TrainState.Move)
             {
@@ -358,8 +358,8 @@ public class MainController : MonoBehaviour {
                 {
                     // The emergency brake replaces the step size with the brake's own value, and
                     // takes it off once per frame.
-                    speedConst = allBrake[currentPrefs.currentBrake].emergencyStop;
-                    speedCamera -= speedConst;
+                    speedStep = allBrake[currentPrefs.currentBrake].emergencyStop;
+                    speedCamera -= speedStep;
                     // A speed that drops below zero is halved toward zero, then clamped to zero on
                     // the next line.
                     if (speedCamera <= 0) speedCamera -= speedCamera / 2;
@@ -370,9 +370,9 @@ public class MainController : MonoBehaviour {
                     if (currentPrefs.currentRoad.isPlaying)
                         currentPrefs.currentRoad.Stop();
                 }
-                else if ((speedCamera) < currentTrain.speedSlider.value)
+                else if (speedCamera < currentTrain.speedSlider.value)
                 {
-                    speedCamera += speedConst;
+                    speedCamera += speedStep;
                     if (speedCamera >= allEngine[currentPrefs.currentEngine].highSpeedLimit)
                     {
                         speedCamera = allEngine[currentPrefs.currentEngine].highSpeedLimit;
@@ -387,7 +387,7 @@ public class MainController : MonoBehaviour {
                 {
                     // Slowing down uses the stop profile's step for the current speed band.
                     stopTrainSpeed();
-                    speedCamera -= speedConst;
+                    speedCamera -= speedStep;
                     if (speedCamera < 0)
                         speedCamera = 0;
                     else if (speedCamera > currentTrain.speedSlider.value + 5)
@@ -458,7 +458,6 @@ public class MainController : MonoBehaviour {
 
                         float lampTriggerUp = 50;
                         float lampTriggerDown = 15;
-                        float lampTriggerDown2 = 15;
                         // The station lamp window runs from z - 50 to z + 15 around the station.
                         // This is the same window checkStationDoors uses, so the lamp shows
                         // exactly when the doors can be used.
@@ -470,7 +469,7 @@ public class MainController : MonoBehaviour {
                             if (!currentTrain.lampStation.activeSelf)
                                 currentTrain.lampStation.SetActive(true);
                         }
-                        else if (mainCam.transform.position.z > (stationArray[i].transform.position.z + lampTriggerDown2))
+                        else if (mainCam.transform.position.z > (stationArray[i].transform.position.z + lampTriggerDown))
                         {
                             if (currentTrain.lampStation.activeSelf)
                                 currentTrain.lampStation.SetActive(false);
@@ -523,15 +522,15 @@ public class MainController : MonoBehaviour {
     {
         if (speedCamera < allEngine[currentPrefs.currentEngine].slowSpeedLimit)
         {
-            speedConst = allEngine[currentPrefs.currentEngine].slowSpeed;
+            speedStep = allEngine[currentPrefs.currentEngine].slowSpeed;
         }
         else if (speedCamera < allEngine[currentPrefs.currentEngine].middleSpeedLimit)
         {
-            speedConst = allEngine[currentPrefs.currentEngine].middleSpeed;
+            speedStep = allEngine[currentPrefs.currentEngine].middleSpeed;
         }
         else if (speedCamera < allEngine[currentPrefs.currentEngine].highSpeedLimit)
         {
-            speedConst = allEngine[currentPrefs.currentEngine].highSpeed;
+            speedStep = allEngine[currentPrefs.currentEngine].highSpeed;
         }
     }
 
@@ -543,15 +542,15 @@ public class MainController : MonoBehaviour {
     {
         if (speedCamera < allEngine[currentPrefs.currentEngine].slowSpeedLimit)
         {
-            speedConst = allStop[currentPrefs.currentStop].slowStop;
+            speedStep = allStop[currentPrefs.currentStop].slowStop;
         }
         else if (speedCamera < allEngine[currentPrefs.currentEngine].middleSpeedLimit)
         {
-            speedConst = allStop[currentPrefs.currentStop].middleStop;
+            speedStep = allStop[currentPrefs.currentStop].middleStop;
         }
         else if (speedCamera < allEngine[currentPrefs.currentEngine].highSpeedLimit)
         {
-            speedConst = allStop[currentPrefs.currentStop].highStop;
+            speedStep = allStop[currentPrefs.currentStop].highStop;
         }
     }
 
@@ -686,7 +685,7 @@ public class MainController : MonoBehaviour {
             Vector3 pos = new Vector3();
 
             // Random.Range with ints leaves out the upper bound, so this gives 0 or 1. The same
-            // holds for sid below, which gives prefab 2 or 3.
+            // holds for stationId below, which gives prefab 2 or 3.
             int xSide = Random.Range(0, 2);
             if (xSide < 1) { 
                 pos.x = -40;
@@ -699,16 +698,16 @@ public class MainController : MonoBehaviour {
                     pos.x = 46;
             }
 
-            int sid = Random.Range(2, 4);
+            int stationId = Random.Range(2, 4);
 
-            pos.y += roadList[sid].GetComponent<SpriteRenderer>().bounds.size.y / 2;
+            pos.y += roadList[stationId].GetComponent<SpriteRenderer>().bounds.size.y / 2;
             // Station z = countObjects * startConst + startConst. With startConst = 50 and
             // countObjects = 100, that is 5050.
             pos.z += (countObjects * startConst) + startConst;
 
-            GameObject go = Instantiate(roadList[sid],
+            GameObject go = Instantiate(roadList[stationId],
                                     pos,
-                                    roadList[sid].transform.rotation);
+                                    roadList[stationId].transform.rotation);
             go.transform.parent = GetComponent<ScreenController>().gameScreen.transform;
             stationArray.Add(go);
 
@@ -759,48 +758,48 @@ public class MainController : MonoBehaviour {
             // Scenery is spaced startConst per step, as the stations are, so the steps kept empty
             // around each station stay clear of it.
             pos.z += (countObjects * startConst) + startConst;
-            // ra is 0 to 99. The branches below split it into percentage bands, each with its own
+            // chance is 0 to 99. The branches below split it into percentage bands, each with its own
             // prefab index range in the theme's list.
-            int ra = Random.Range(0, 100);
+            int chance = Random.Range(0, 100);
             int randomThing = 0;
             switch (choose)
             {
                 case 1:
                     {
-                        if (ra < 5) // tears
+                        if (chance < 5) // tears
                         {
                             right = true;
                             randomThing = Random.Range(0, 3);
                         }
-                        else if (ra < 10) // look left
+                        else if (chance < 10) // look left
                         {
                             right = true;
                             randomThing = Random.Range(2, 4);
                         }
-                        else if (ra < 20) // cloud
+                        else if (chance < 20) // cloud
                         {
                             right = true;
                             randomThing = Random.Range(4, 6);
                         }
-                        else if (ra < 30) // Santa
+                        else if (chance < 30) // Santa
                         {
                             right = true;
                             randomThing = 6;
                         }
-                        else if (ra < 32) // clock
+                        else if (chance < 32) // clock
                         {
                             right = false;
                             randomThing = Random.Range(13, 15);
-                            int sid = Random.Range(0, 2);
-                            if (sid < 1) { pos.x -= 150; }
+                            int side = Random.Range(0, 2);
+                            if (side < 1) { pos.x -= 150; }
                             else { pos.x += 150; }
                         }
-                        else if (ra < 35) // lamp
+                        else if (chance < 35) // lamp
                         {
                             right = true;
                             randomThing = Random.Range(10, 13);
                         }
-                        else if (ra < 40) // table
+                        else if (chance < 40) // table
                         {
                             right = false;
                             randomThing = 16;
@@ -815,7 +814,7 @@ public class MainController : MonoBehaviour {
                     } break;
                 case 2:
                     {
-                        if (ra < 30) // left,right flower
+                        if (chance < 30) // left,right flower
                         {
                             right = true;
                             randomThing = Random.Range(0, 11);
@@ -832,7 +831,7 @@ public class MainController : MonoBehaviour {
                     {
                         // In theme 3, lamps are allowed only between steps 6 and 44 of each block,
                         // so they stay clear of the station.
-                        if (ra < 5 && countObjects % 50 > 5 && countObjects % 50 < 45) // lamp
+                        if (chance < 5 && countObjects % 50 > 5 && countObjects % 50 < 45) // lamp
                         {
                             right = false;
                             randomThing = Random.Range(10, 14);
@@ -841,20 +840,20 @@ public class MainController : MonoBehaviour {
                                 pos.y -= 10;
                             }
                         }
-                        else if (ra < 7) // traffic cone
+                        else if (chance < 7) // traffic cone
                         {
                             right = true;
                             randomThing = Random.Range(0, 3);
-                            int sid = Random.Range(0, 2);
-                            if (sid < 1) { pos.x -= 150; }
+                            int side = Random.Range(0, 2);
+                            if (side < 1) { pos.x -= 150; }
                             else { pos.x += 150; }
                         }
-                        else if (ra < 10) // signs
+                        else if (chance < 10) // signs
                         {
                             right = true;
                             randomThing = Random.Range(14, 18);
                         }
-                        else if (ra < 20) // country
+                        else if (chance < 20) // country
                         {
                             right = true;
                             randomThing = Random.Range(18, 41);
@@ -869,16 +868,16 @@ public class MainController : MonoBehaviour {
                     break;
                 case 4:
                     {
-                        // In theme 4, ra over 80 places a free-floating object off to one side at
+                        // In theme 4, chance over 80 places a free-floating object off to one side at
                         // a random height. The other two bands differ only in height.
-                        if (ra > 80)
+                        if (chance > 80)
                         {
                             right = false;
                             randomThing = Random.Range(0, 7);
                             pos.y = Random.Range(-15, 20);
                             pos.x = Random.Range(1, 3) == 1 ? Random.Range(100f, 50f) : Random.Range(-100f, -50f);
                         }
-                        else if (ra < 30) // planet ring
+                        else if (chance < 30) // planet ring
                         {
                             right = true;
                             randomThing = Random.Range(8, 9);
@@ -895,7 +894,7 @@ public class MainController : MonoBehaviour {
                     break;
                 case 5:
                     {
-                        if (ra < 30) // clock 
+                        if (chance < 30) // clock 
                         {
                             right = false;
                             randomThing = Random.Range(14, 21);
@@ -912,22 +911,22 @@ public class MainController : MonoBehaviour {
                     break;
                 case 6:
                     {
-                        if (ra < 30) // brick
+                        if (chance < 30) // brick
                         {
                             right = true;
                             randomThing = Random.Range(0, 9);
                         }
-                        else if (ra < 35) // clock
+                        else if (chance < 35) // clock
                         {
                             right = true;
                             randomThing = Random.Range(9, 14);
                         }
-                        else if (ra < 38) // signs
+                        else if (chance < 38) // signs
                         {
                             right = true;
                             randomThing = Random.Range(14, 16);
                         }
-                        else if (ra < 40) // lamp
+                        else if (chance < 40) // lamp
                         {
                             right = false;
                             randomThing = Random.Range(29, 31);
@@ -955,36 +954,36 @@ public class MainController : MonoBehaviour {
             // prefabs.
             if (right)
             {
-                int sid = Random.Range(0, 2);
-                if (sid < 1)
+                int side = Random.Range(0, 2);
+                if (side < 1)
                 {
                     float xOffs = Random.Range(46, 80);
-                    int pass = 0;
+                    int extraOffset = 0;
                     if (choose == 3)
                     {
-                        if (randomThing == 18 || randomThing == 19) { pass = 10; }
+                        if (randomThing == 18 || randomThing == 19) { extraOffset = 10; }
                     }
                     if (choose == 1)
                     {
-                        if (randomThing == 6 || randomThing == 8) { pass = 20; }
+                        if (randomThing == 6 || randomThing == 8) { extraOffset = 20; }
                     }
-                    pos.x -= (xOffs + pass);
+                    pos.x -= (xOffs + extraOffset);
                     
                 }
                 else
                 {
                     float xOffs = Random.Range(32, 80);
-                    int pass = 0;
-                    if (choose == 3) { pass = 5; }
+                    int extraOffset = 0;
+                    if (choose == 3) { extraOffset = 5; }
                     if (choose == 3)
                     {
-                        if (randomThing == 18 || randomThing == 19) { pass = 10; }
+                        if (randomThing == 18 || randomThing == 19) { extraOffset = 10; }
                     }
                     if (choose == 1)
                     {
-                        if (randomThing == 6 || randomThing == 8) { pass = 20; }
+                        if (randomThing == 6 || randomThing == 8) { extraOffset = 20; }
                     }
-                    pos.x += (xOffs + pass);
+                    pos.x += (xOffs + extraOffset);
                 }
             }
 
@@ -1047,28 +1046,28 @@ public class MainController : MonoBehaviour {
         }
         if (trainState != TrainState.None)
         {
-            float res;
+            float nextWait;
             if (speedCamera > 80)
             {
-                res = 0.1f;
+                nextWait = 0.1f;
             }
             else if (speedCamera > 60)
             {
-                res = 0.3f;
+                nextWait = 0.3f;
             }
             else if (speedCamera > 40)
             {
-                res = 0.5f;
+                nextWait = 0.5f;
             }
             else if (speedCamera > 20)
             {
-                res = 0.6f;
+                nextWait = 0.6f;
             }
             else
             {
-                res = 0.8f;
+                nextWait = 0.8f;
             }
-            StartCoroutine(repeatRailsCour = repeatRailsWait(res));
+            StartCoroutine(repeatRailsCour = repeatRailsWait(nextWait));
         }
     }
 
@@ -1084,28 +1083,28 @@ public class MainController : MonoBehaviour {
         }
         if (trainState != TrainState.None)
         {
-            float res;
+            float nextWait;
             if (speedCamera > 80)
             {
-                res = 0.2f;
+                nextWait = 0.2f;
             }
             else if (speedCamera > 60)
             {
-                res = 0.4f;
+                nextWait = 0.4f;
             }
             else if (speedCamera > 40)
             {
-                res = 0.6f;
+                nextWait = 0.6f;
             }
             else if (speedCamera > 20)
             {
-                res = 0.8f;
+                nextWait = 0.8f;
             }
             else
             {
-                res = 1f;
+                nextWait = 1f;
             }
-            StartCoroutine(addBlockCour = addBlockWait(res));
+            StartCoroutine(addBlockCour = addBlockWait(nextWait));
         }
     }
 
