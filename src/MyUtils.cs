@@ -42,22 +42,22 @@ public static class MyUtils
 
     public static void ToGray(this Image img, float time)
     {
-        Color previus = img.color;
+        Color previous = img.color;
         // Moves the colour only part of the way: time 0 gives gray, time 1 keeps the current
         // colour, so repeated calls with a small time approach gray step by step.
-        img.color = Color.Lerp(Color.gray, previus, time);
+        img.color = Color.Lerp(Color.gray, previous, time);
     }
 
     public static void ToWhite(this Image img, float time)
     {
-        Color previus = img.color;
-        img.color = Color.Lerp(Color.white, previus, time);
+        Color previous = img.color;
+        img.color = Color.Lerp(Color.white, previous, time);
     }
 
     public static void ToColor(this Image img, Color color, float time)
     {
-        Color previus = img.color;
-        img.color = Color.Lerp(color, previus, time);
+        Color previous = img.color;
+        img.color = Color.Lerp(color, previous, time);
     }
 
     public static void SaveBool(string name, bool value)
@@ -78,7 +78,7 @@ public static class MyUtils
         {
             int gottenValue = PlayerPrefs.GetInt(name);
             // Only 1 counts as true; any other stored number reads as false.
-            return (gottenValue == 1) ? true : false;
+            return gottenValue == 1;
         }
     }
 }

@@ -14,7 +14,7 @@ public class ScreenController : MonoBehaviour
     /// Every screen passed to showScreen is appended here and nothing shown removes entries, so the
     /// list keeps growing for the life of the process.
     /// </summary>
-    public static System.Collections.Generic.List<Enums.ScreenState> screens = new List<Enums.ScreenState>();
+    public static List<Enums.ScreenState> screens = new List<Enums.ScreenState>();
     private int countGames;
 
     bool firstStart = true;

@@ -7,13 +7,13 @@ public class Selector : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     public bool isLock;
     public int numberBag;
     public bool lockObserv;
-    bool tempValue_;
+    bool selectedValue;
     public bool isSelected
     {
-        get { return tempValue_; }
+        get { return selectedValue; }
         set
         {
-            tempValue_ = value;
+            selectedValue = value;
             // The setter swaps the sprite at once, so assigning the same value still refreshes the
             // image.
             GetComponent<Image>().sprite = value ? selected : notSelected;
@@ -41,8 +41,8 @@ public class Selector : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // must be unique across selectors.
         if (PlayerPrefs.HasKey(gameObject.name))
         {
-            int tempValue = PlayerPrefs.GetInt(gameObject.name);
-            isLock = tempValue == 0 ? true : false;
+            int savedValue = PlayerPrefs.GetInt(gameObject.name);
+            isLock = savedValue == 0;
         }
         else
         {

@@ -10,7 +10,7 @@ public class ShowUnityAd : MonoBehaviour
     public string ZoneID = "rewardedVideo";
     public string UnityKey = "Введити UnityID";
 
-    string tempUnlockObject;
+    string unlockObjectName;
 
     public static ShowUnityAd inst;
     public static bool isInternetConnected = false;
@@ -29,9 +29,9 @@ public class ShowUnityAd : MonoBehaviour
         }
     }
 
-    public void ShowAd(string tempObject)
+    public void ShowAd(string objectName)
     {
-        tempUnlockObject = tempObject;
+        unlockObjectName = objectName;
         // An empty zone id is turned into null so the default placement is used.
         if (string.Equals(ZoneID, string.Empty))
         {
@@ -41,7 +41,7 @@ public class ShowUnityAd : MonoBehaviour
         // The object name is stored before showing so the callback knows what to unlock; a second
         // call before the callback overwrites it.
         ShowOptions options = new ShowOptions();
-        options.resultCallback = AdCallbackhandler;
+        options.resultCallback = AdCallbackHandler;
 
         if (Advertisement.IsReady(ZoneID))
         {
@@ -54,7 +54,7 @@ public class ShowUnityAd : MonoBehaviour
         }
     }
 
-    void AdCallbackhandler(ShowResult result)
+    void AdCallbackHandler(ShowResult result)
     {
         switch (result)
         {
@@ -62,7 +62,7 @@ public class ShowUnityAd : MonoBehaviour
                 {
                     // Only a fully watched ad unlocks; a skip gives nothing and a failure shows
                     // the error toast.
-                    ADSSetParams();                    
+                    UnlockObject();                    
                     break;
                 }
             case ShowResult.Skipped:
@@ -78,12 +78,12 @@ public class ShowUnityAd : MonoBehaviour
         }
     }
 
-    void ADSSetParams()
+    void UnlockObject()
     {
-        PlayerPrefs.SetInt(tempUnlockObject, 1);
+        PlayerPrefs.SetInt(unlockObjectName, 1);
         // Looks the selector up by name in the loaded scene; if that object is gone, Find returns
         // null and this throws.
-        GameObject.Find(tempUnlockObject).GetComponent<Selector>().Unlocker();
+        GameObject.Find(unlockObjectName).GetComponent<Selector>().Unlocker();
     }
 
     IEnumerator WaitForAd()
