@@ -10,7 +10,7 @@ public class GlobalObserver : MonoBehaviour
     /// <summary>
     /// Chosen world, 1 to 6.
     /// </summary>
-    public int bearNumber = 1;
+    public int worldNumber = 1;
     /// <summary>
     /// Chosen cabin, 1 to 3.
     /// </summary>

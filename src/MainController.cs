@@ -92,7 +92,7 @@ public class MainController : MonoBehaviour {
     /// One-based selector for the theme. Awake indexes the skybox list with choose - 1, and each of
     /// the values 1 to 6 picks its own object list and pool.
     /// </summary>
-    public static int choose { get { return GlobalObserver.inst.bearNumber; } }
+    public static int choose { get { return GlobalObserver.inst.worldNumber; } }
 
     void Awake()
     {
@@ -184,10 +184,10 @@ public class MainController : MonoBehaviour {
         camStartPosition = mainCam.transform.position;
         // Theme 4 is the only one that shows the space object. Grass and the plant object are left
         // out for it.
-        SpaceGameObject.SetActive(GlobalObserver.inst.bearNumber == 4);
+        SpaceGameObject.SetActive(GlobalObserver.inst.worldNumber == 4);
 
         // Themes 4 and 5 use their own sound sets. Every other theme uses the plain names.
-        switch (GlobalObserver.inst.bearNumber)
+        switch (GlobalObserver.inst.worldNumber)
         {
             case 4:
                 {

@@ -11,7 +11,7 @@ public class StationChoose : MonoBehaviour {
     {
         // Values 4 and 5 pick special backgrounds scaled five times; every other value uses the
         // default sprite at its current scale.
-        switch(GlobalObserver.inst.bearNumber)
+        switch(GlobalObserver.inst.worldNumber)
         {
             case 4:GetComponent<SpriteRenderer>().sprite = Space; GetComponent<Transform>().localScale = new Vector3(5, 5, 1);  break;
             case 5:GetComponent<SpriteRenderer>().sprite = ocean; GetComponent<Transform>().localScale = new Vector3(5, 5, 1);  break;

@@ -15,7 +15,7 @@ public class WorldToogle : MonoBehaviour
 
     public void SelectWorld(int number, Selector s)
     {
-        GlobalObserver.inst.bearNumber = number;
+        GlobalObserver.inst.worldNumber = number;
         ShowSelected(s);
     }
 
